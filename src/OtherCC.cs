@@ -80,8 +80,7 @@ public class OtherCC : MonoBehaviour
          if(collision.gameObject.tag=="Launch" && (movemode==1 ^ movemode==2)){
                      rb.AddForce(collision.contacts[0].normal*int.Parse(collision.transform.name));
         }
-         // The tag comparison is case-sensitive and matches only "conveyor".
-         if(collision.gameObject.tag=="conveyor"){
+         if(collision.gameObject.tag=="Conveyor"){
              rb.velocity += new Vector2(rb.velocity.x+int.Parse(collision.transform.name),rb.velocity.y);
         }
      }

@@ -221,6 +221,15 @@ public class ScriptTests
     }
 
     [Fact]
+    public void OtherCCConveyorAddsToTheVelocityAsWritten()
+    {
+        GameObject player = Player<OtherCC>();
+        player.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 2);
+        Touch(player, "Conveyor", "3");
+        Assert.Equal("(5.00, 4.00)", Velocity(player));
+    }
+
+    [Fact]
     public void LoadLevelLoadsTheMenuWhileEscapeIsHeldAndAButtonsScene()
     {
         var canvas = new GameObject("Canvas");

@@ -55,27 +55,28 @@ for (int frame = 1; (line = Console.ReadLine()) != null; frame++)
     if (Time.timeScale > 0)
     {
         foreach (GameObject go in scene) go.SendMessage("FixedUpdate");
-        foreach (string w in words.Where(w => player != null && "+->".Contains(w[0])))
-        {
-            string[] part = w.Substring(1).Split(':');
-            var other = new GameObject(part[1]);
-            other.tag = part[0];
-            if (w[0] == '+')
-                player.SendMessage("OnCollisionEnter2D", new Collision2D(contacts[w.Substring(1)] = other, Vector2.up));
-            else if (w[0] == '-' && contacts.Remove(w.Substring(1), out other))
-                player.SendMessage("OnCollisionExit2D", new Collision2D(other, Vector2.up));
-            else if (w[0] == '>')
-            {
-                other.transform.localEulerAngles = new Vector3(0, 0, float.Parse(part[2], CultureInfo.InvariantCulture));
-                player.SendMessage("OnTriggerEnter2D", other.AddComponent<BoxCollider2D>());
-            }
-        }
         if (player != null)
         {
+            foreach (string w in words.Where(w => "+->".Contains(w[0])))
+            {
+                string[] part = w.Substring(1).Split(':');
+                var other = new GameObject(part[1]);
+                other.tag = part[0];
+                if (w[0] == '+')
+                    player.SendMessage("OnCollisionEnter2D", new Collision2D(contacts[w.Substring(1)] = other, Vector2.up));
+                else if (w[0] == '-' && contacts.Remove(w.Substring(1), out other))
+                    player.SendMessage("OnCollisionExit2D", new Collision2D(other, Vector2.up));
+                else if (w[0] == '>')
+                {
+                    other.transform.localEulerAngles = new Vector3(0, 0, float.Parse(part[2], CultureInfo.InvariantCulture));
+                    player.SendMessage("OnTriggerEnter2D", other.AddComponent<BoxCollider2D>());
+                }
+            }
+            // The physics step: gravity while the player touches nothing, then the move.
             Rigidbody2D body = player.GetComponent<Rigidbody2D>();
             if (contacts.Count == 0)
-                body.velocity += new Vector2(0, -9.81f) * 0.02f;
-            player.transform.position = (Vector2)player.transform.position + body.velocity * 0.02f;
+                body.AddForce(new Vector2(0, -9.81f));
+            player.transform.position = (Vector2)player.transform.position + body.velocity * Time.deltaTime;
         }
     }
     // A click, Method(arg), goes to every object of the scene.

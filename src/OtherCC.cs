@@ -81,7 +81,7 @@ public class OtherCC : MonoBehaviour
                      rb.AddForce(collision.contacts[0].normal*int.Parse(collision.transform.name));
         }
          if(collision.gameObject.tag=="Conveyor"){
-             rb.velocity += new Vector2(rb.velocity.x+int.Parse(collision.transform.name),rb.velocity.y);
+             rb.velocity = new Vector2(rb.velocity.x+int.Parse(collision.transform.name),rb.velocity.y);
         }
      }
 

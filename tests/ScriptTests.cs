@@ -150,11 +150,11 @@ public class ScriptTests
     }
 
     // Launch 20 pushes up in hop and walk, Accelerator 50 at 30° pushes by (0.5, -0.87) in ball
-    // mode, and Conveyor 3 makes (x, y) into (2x + 3, 2y).
+    // mode, and Conveyor 3 makes (x, y) into (x + 3, y).
     [Theory]
-    [InlineData(0, "(4.00, -1.73)")]
-    [InlineData(1, "(3.00, 0.80)")]
-    [InlineData(2, "(3.00, 0.80)")]
+    [InlineData(0, "(3.50, -0.87)")]
+    [InlineData(1, "(3.00, 0.40)")]
+    [InlineData(2, "(3.00, 0.40)")]
     public void FourthSurfacesPushByTheNumberInTheirNameInTheirModes(int mode, string velocity)
     {
         GameObject player = FourthIn(mode);
@@ -221,12 +221,12 @@ public class ScriptTests
     }
 
     [Fact]
-    public void OtherCCConveyorAddsToTheVelocityAsWritten()
+    public void OtherCCConveyorAddsItsSpeedToTheVelocity()
     {
         GameObject player = Player<OtherCC>();
         player.GetComponent<Rigidbody2D>().velocity = new Vector2(1, 2);
         Touch(player, "Conveyor", "3");
-        Assert.Equal("(5.00, 4.00)", Velocity(player));
+        Assert.Equal("(4.00, 2.00)", Velocity(player));
     }
 
     [Fact]

@@ -12,8 +12,9 @@ public class PauseMenu : MonoBehaviour
 
     void Awake()
     {
-        // Time.timeScale survives scene loads, so it is reset here.
+        // Time.timeScale and the static flag survive scene loads, so both are reset here.
         Time.timeScale = 1f;
+        gameIsPaused = false;
         Cursor.visible = false;
     }
 

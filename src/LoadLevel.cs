@@ -5,12 +5,12 @@ using UnityEngine.SceneManagement;
 public class LoadLevel : MonoBehaviour
 {
     // Start is called before the first frame update
-       // Update is called once per frame
     void Start()
     {
         
     }
 
+    // Update is called once per frame
     void Update()
     {
         // GetKey fires on every frame the key is held. The "Menu" scene must be in the build.
